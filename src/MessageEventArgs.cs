@@ -1,0 +1,7 @@
+namespace CameraRemotePCSync
+{
+    /// <summary>
+    /// メッセージイベント
+    /// </summary>
+    public delegate void MessageEventHandler(object sender, MessageEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace CameraRemotePCSync
+{
+    /// <summary>
+    /// タッチ位置ぎめ
+    /// </summary>
+    public delegate void TouchPositionEventHandler(object sender, TouchPositionEventArgs e);
+}

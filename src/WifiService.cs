@@ -1,0 +1,900 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Text;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.ComponentModel;
+using System.Windows.Forms;
+using InTheHand.Net;
+using InTheHand.Net.Sockets;
+using InTheHand.Net.Bluetooth;
+using InTheHand.Net.Bluetooth.AttributeIds;
+using InTheHand.Net.Bluetooth.Factory;
+using System.Text.RegularExpressions;
+
+using System.IO;
+
+namespace CameraRemotePCSync
+{
+    class StateObject
+    {
+        public Socket workSocket = null;
+        public const int BufferSize = 1024;
+        public byte[] buffer = new byte[BufferSize];
+        public StringBuilder sb = new StringBuilder();
+    }
+
+    public class WifiServiceSync_Save
+    {
+        public event ConnectionEventHandler ConnectionEvent;
+        public event DataReceivedEventHandler DataReceivedEvent;
+        public event MessageEventHandler MessageEvent;
+
+        public int Port;
+        WifiServiceSync_Save mWifiService;
+        IPEndPoint ServerIp;
+        Socket mSocket;
+        NetworkStream mStream;
+        ConnectionStatus Status;
+        BackgroundWorker mReceiver;
+        // ManualResetEvent instances signal completion.  
+        private static ManualResetEvent connectDone = new ManualResetEvent(false);
+        private static ManualResetEvent sendDone = new ManualResetEvent(false);
+        private static ManualResetEvent receiveDone = new ManualResetEvent(false);
+
+        String msg;
+        public byte[] mPreviewData, mFileData, mRemoteFileListData;
+        public int mRemoteFileListCount;
+        public int mFileReceiveResult;
+        public Image mPreviewImage;
+        int dataLength;
+        private String[] msgs;
+        public void SetStatus(ConnectionStatus status) { Status = status; }
+        public ConnectionStatus GetStatus() { return Status; }
+        public void SetVideoStatus(int status) { mVideoStatus = status; }
+        public int GetVideoStatus() { return mVideoStatus; }
+
+        public Image GetPreviewImage()
+        {
+            if (mPreviewImage == null)
+            {
+                mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
+            }
+            if (mPreviewImage == null)
+            {
+                return AppShared.PreviewImagePrevious;
+            }
+            return mPreviewImage;
+        }
+        public string Ip = "0.0.0.0";
+        private int mVideoStatus = 2;
+        public int CamNumber = 1;
+
+        public WifiServiceSync_Save()
+        {
+            mWifiService = this;
+            mStream = null;
+            mSocket = null;
+            ServerIp = null;
+
+            SetStatus(ConnectionStatus.None);
+        }
+        public WifiServiceSync_Save(String ip, int port)
+        {
+            mWifiService = this;
+
+            mStream = null;
+            mSocket = null;
+
+            Ip = ip;
+            Port = port;
+            ServerIp = new IPEndPoint(IPAddress.Parse(Ip), Port);
+            SetStatus(ConnectionStatus.None);
+        }
+
+        public WifiServiceSync_Save(String ip, int port, Object obj)
+        {
+            mWifiService = this;
+
+            mStream = null;
+            mSocket = null;
+
+            Ip = ip;
+            Port = port;
+            ServerIp = new IPEndPoint(IPAddress.Parse(Ip), Port);
+            SetStatus(ConnectionStatus.None);
+        }
+
+        public void Stop()
+        {
+            try
+            {
+                if (mStream != null)
+                {
+                    mStream.Close();
+                    mStream = null;
+                }
+                if (mSocket != null)
+                {
+                    if (mSocket.Connected)
+                    {
+                        mSocket.Shutdown(SocketShutdown.Both);
+                    }
+                    mSocket.Close();
+                    mSocket = null;
+                }
+                SetStatus(ConnectionStatus.None);
+                if (ConnectionEvent != null)
+                {
+                    ConnectionEvent.Invoke(mWifiService, new ConnectionEventArgs(ConnectionStatus.LostConnection, "Connection closed."));
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        void ConnectionFailed()
+        {
+            try
+            {
+                Stop();
+                SetStatus(ConnectionStatus.FailedToConnect);
+                if (ConnectionEvent != null)
+                {
+                    ConnectionEvent.Invoke(mWifiService, new ConnectionEventArgs(ConnectionStatus.FailedToConnect, "Connection failed."));
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+        void ConnectionLost()
+        {
+            try
+            {
+                Stop();
+                SetStatus(ConnectionStatus.LostConnection);
+                if (ConnectionEvent != null)
+                {
+                    ConnectionEvent.Invoke(mWifiService, new ConnectionEventArgs(ConnectionStatus.LostConnection, "Connection lost."));
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        public void Connect()
+        {
+            try
+            {
+                SetStatus(ConnectionStatus.Connecting);
+                ServerIp = new IPEndPoint(IPAddress.Parse(Ip), Port);
+                mSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                mSocket.BeginConnect(ServerIp, new AsyncCallback(ConnectCallback), mSocket);
+                connectDone.WaitOne();
+            }
+            catch (Exception ex)
+            {
+                connectDone.Set();
+            }
+        }
+
+        private void ConnectCallback(IAsyncResult ar)
+        {
+            try
+            {
+                Socket client = (Socket)ar.AsyncState;
+                client.EndConnect(ar);
+                connectDone.Set();
+                SetStatus(ConnectionStatus.Connected);
+                ConnectionEvent.Invoke(mWifiService, new ConnectionEventArgs(ConnectionStatus.Connected, "Connected remote. " + client.RemoteEndPoint.ToString()));
+                mStream = new NetworkStream(mSocket);
+                mReceiver = new BackgroundWorker();
+                mReceiver.WorkerSupportsCancellation = true;
+                mReceiver.DoWork += Connected;
+                mReceiver.RunWorkerAsync();
+            }
+            catch (Exception ex)
+            {
+                ConnectionFailed();
+            }
+        }
+
+        void Connected(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                byte[] buf = new byte[4096];
+                while (mSocket.Connected){
+                    msg = "";
+                    int l = 0;
+                    if (mStream.CanRead)
+                    {
+                        l = mStream.Read(buf, 0, buf.Length);
+                        if (l == 0)
+                        {
+                            break;
+                        }
+                        msg = Encoding.UTF8.GetString(buf, 0, l);
+                        if (msg.EndsWith("\n\r"))
+                        {
+                            msg = msg.Replace("\n\r", "");
+                        }
+                        if (msg.EndsWith("\r\n"))
+                        {
+                            msg = msg.Replace("\r\n", "");
+                        }
+
+                        bool fFocusInfo = false;
+                        if (msg.StartsWith("CAMERASETTINGS") || msg.Contains("CAMERASETTINGS"))
+                        {
+                            try
+                            {
+                                String[] arrmsgg = Regex.Split(msg, "\r\n");
+                                String strmsgg = "";
+                                foreach (String s in arrmsgg)
+                                {
+                                    String s1 = s.Trim();
+                                    if (s1.StartsWith(":::"))
+                                        s1 = s1.Remove(0, 3);
+                                    if (s1.StartsWith("CAMERASETTINGS"))
+                                    {
+                                        strmsgg = s1;
+                                        break;
+                                    }
+                                }
+                                if (!strmsgg.Equals(""))
+                                {
+                                    msgs = Regex.Split(strmsgg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(50, strmsgg, null, 0));
+                                }
+                                else
+                                {
+                                    msgs = Regex.Split(msg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(50, msg, null, 0));
+                                }
+
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                            fFocusInfo = true;
+                        }
+                        if (msg.StartsWith("FOCUSINFO") || msg.Contains("FOCUSINFO"))
+                        {
+                            try
+                            {
+                                String[] arrmsgg = Regex.Split(msg, "\r\n");
+                                String strmsgg = "";
+                                foreach (String s in arrmsgg)
+                                {
+                                    String s1 = s.Trim();
+                                    if (s1.StartsWith(":::"))
+                                        s1 = s1.Remove(0, 3);
+                                    if (s1.StartsWith("FOCUSINFO"))
+                                    {
+                                        strmsgg = s1;
+                                        break;
+                                    }
+                                }
+                                if (!strmsgg.Equals(""))
+                                {
+                                    msgs = Regex.Split(strmsgg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2101, msgs[1], null, 0));
+                                }
+                                else
+                                {
+                                    msgs = Regex.Split(msg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2101, msgs[1], null, 0));
+                                }
+                            }
+                            catch (Exception ex)
+                            { }
+                            fFocusInfo = true;
+                        }
+                        if (msg.StartsWith("EVINFO") || msg.Contains("EVINFO"))
+                        {
+                            try
+                            {
+                                String[] arrmsgg = Regex.Split(msg, "\r\n");
+                                String strmsgg = "";
+                                foreach (String s in arrmsgg)
+                                {
+                                    String s1 = s.Trim();
+                                    if (s1.StartsWith(":::"))
+                                        s1 = s1.Remove(0, 3);
+                                    if (s1.StartsWith("EVINFO"))
+                                    {
+                                        strmsgg = s1;
+                                        break;
+                                    }
+                                }
+                                if (!strmsgg.Equals(""))
+                                {
+                                    msgs = Regex.Split(strmsgg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2100, msgs[1], null, 0));
+                                }
+                                else
+                                {
+                                    msgs = Regex.Split(msg, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2100, msgs[1], null, 0));
+                                }
+                            }
+                            catch (Exception ex)
+                            { }
+                            fFocusInfo = true;
+                        }
+                        if (msg.StartsWith("BATTERYDISK") || msg.Contains("BATTERYDISK"))
+                        {
+                            String[] arrmsgg = Regex.Split(msg, "\r\n");
+                            String strmsgg = "";
+                            foreach (String s in arrmsgg)
+                            {
+                                String s1 = s.Trim();
+                                if (s1.StartsWith(":::"))
+                                    s1 = s1.Remove(0, 3);
+                                if (s1.StartsWith("BATTERYDISK"))
+                                {
+                                    strmsgg = s1;
+                                    break;
+                                }
+                            }
+                            if (!strmsgg.Equals(""))
+                            {
+                                msgs = Regex.Split(strmsgg, ":::");
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, strmsgg, null, 0));
+                            }
+                            else
+                            {
+                                msgs = Regex.Split(msg, ":::");
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, strmsgg, null, 0));
+                            }
+                        }
+
+                        if (fFocusInfo)
+                        {
+                            Thread.Sleep(100);
+                        }
+
+                        if (msg.StartsWith("DATASTART") || msg.Contains("DATASTART"))
+                        {
+                            if (!fFocusInfo)
+                            {
+                                String[] arrmsgg = Regex.Split(msg, "\r\n");
+                                String strmsgg = "", strmsgg1 = "";
+                                foreach (String s in arrmsgg)
+                                {
+                                    String s1 = s.Trim();
+                                    if (strmsgg.Length > 0)
+                                    {
+                                        strmsgg1 = s1;
+                                        break;
+                                    }
+                                    if (s1.StartsWith(":::"))
+                                        s1 = s1.Remove(0, 3);
+                                    if (s1.StartsWith("DATASTART"))
+                                    {
+                                        strmsgg = s1;
+                                    }
+                                }
+
+                                mPreviewData = GetPreviewData(strmsgg, strmsgg1, mStream);
+                                mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(9, msg, mPreviewData, 0));
+                            }
+                        }
+
+                        if (msg.StartsWith("PHOTORESULT"))
+                        {
+                            msgs = Regex.Split(msg, ":::");
+                            int ret = 12;
+                            try  {
+                                ret = int.Parse(msgs[1]);
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(14, msg, null, ret));
+                        }
+
+                        if (msg.StartsWith("FOLDERFILES"))
+                        {
+                            mRemoteFileListData = PrepareFileListData(msg);
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(95, msg, mRemoteFileListData, mRemoteFileListCount));
+                        }
+                        if (msg.Length > 1)
+                        {
+                            if (msg.StartsWith("FILERENAME") || msg.StartsWith("FILEDELETE"))
+                            {
+                                msgs = Regex.Split(msg, ":::");
+                                String s1 = msgs[1];
+                                if (s1.Contains("NOFILE"))
+                                {
+                                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("File is not available, please take photo first."));
+                                }
+                                else if (s1.Contains("SUCCESS"))
+                                {
+                                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Remote file updated."));
+                                }
+                                else if (s1.Contains("ERROR"))
+                                {
+                                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                                }
+                            }
+                        }
+                        if (msg.StartsWith("FILEPREVIEWCONTENT"))
+                        {
+                            mPreviewData = GetPreviewData(msg);
+                            mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(9, msg, mPreviewData, 0));
+                        }
+                        if (msg.StartsWith("FILECONTENT"))
+                        {
+                            mFileData = PrepareFileData(msg);
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(26, msg,  mFileData, mFileReceiveResult));
+                        }
+
+                        if (msg.StartsWith("SETTINGSRESULT"))
+                        {
+                            msgs = Regex.Split(msg, ":::");
+
+                            try {
+                                int setting_id = int.Parse(msgs[1]);
+                                int setting_result = int.Parse(msgs[2]);
+
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(200, msg, null, setting_result));
+                            }
+                            catch (Exception ex)  {
+                            }
+                        }
+
+                        if (msg.StartsWith("ZOOMRESULT"))
+                        {
+                            msgs = Regex.Split(msg, ":::");
+
+                            try {
+                                int zoomlevel = int.Parse(msgs[1]);
+
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(73, msg, null, zoomlevel));
+                            }
+                            catch (Exception ex)  {
+                            }
+                        }
+
+                        if (msg.StartsWith("VIDEORESULT"))
+                        {
+                            msgs = Regex.Split(msg, ":::");
+
+                            try
+                            {
+                                int video_id = int.Parse(msgs[1]);
+                                int video_result = int.Parse(msgs[2]);
+
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(36, msg, null, video_result));
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                        }
+                        if (msg.StartsWith("WIFIINFO"))
+                        {
+                            try
+                            {
+                                msgs = Regex.Split(msg, ":::");
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(101, msg, null, 0));
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                        }
+                        else
+                            msg = "";
+                        buf = new byte[4096];
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(e.ToString());
+                receiveDone.Set();
+                ConnectionLost();
+            }
+        }
+
+        private void ReceiveCallback(IAsyncResult ar)
+        {
+            try
+            {
+                StateObject state = (StateObject)ar.AsyncState;
+                Socket client = state.workSocket;
+                int bytesRead = client.EndReceive(ar);
+                if (bytesRead > 0)
+                {
+                    state.sb.Append(Encoding.UTF8.GetString(state.buffer, 0, bytesRead));
+                    client.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, new AsyncCallback(ReceiveCallback), state);
+                }
+                else
+                {
+                    if (state.sb.Length > 1)
+                    {
+                        response = state.sb.ToString();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.ToString());
+                receiveDone.Set();
+                ConnectionLost();
+                try
+                {
+                    if (mSocket != null)
+                    {
+                        mSocket.Close();
+                        mSocket = null;
+                    }
+                }
+                catch (Exception ex1)
+                {
+                }
+            }
+        }
+
+        public void Write(String data)
+        {
+            try
+            {
+                Byte[] buf = Encoding.UTF8.GetBytes(data);
+                if (mStream.CanWrite)
+                {
+                    mStream.Write(buf, 0, buf.Length);
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        public void Pause()
+        {
+            Send("21");
+        }
+        public void Refresh()
+        {
+            Send("13");
+        }
+        public void StopPreview()
+        {
+            Send("16");
+        }
+ 
+        private String response = String.Empty;
+        private String[] spliter = new String[] { ":::" }; 
+        public bool Send(String data)
+        {
+            try
+            {
+                if (!data.EndsWith("\r\n"))
+                {
+                    data = data + "\r\n";
+                }
+                Byte[] buf = Encoding.UTF8.GetBytes(data);
+                mSocket.BeginSend(buf, 0, buf.Length, 0, new AsyncCallback(SendCallback), mSocket);
+                sendDone.WaitOne();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                sendDone.Set();
+                return false;
+            }
+        }
+
+        private void SendCallback(IAsyncResult ar)
+        {
+            try
+            {
+                Socket client = (Socket)ar.AsyncState;
+                client.EndSend(ar);
+                sendDone.Set();
+            }
+            catch (Exception ex)
+            {
+                sendDone.Set();
+            }
+        }
+
+        private byte[] GetPreviewData(String msg, String msgData, Stream stream)
+        {   byte[] buf = null;
+            try
+            {
+                dataLength = 0;
+                msgs = Regex.Split(msg, ":::");
+
+                try
+                {
+                    dataLength = int.Parse(msgs[1]);
+                }
+                catch (Exception ex)
+                {
+                    return null;
+                }
+
+                buf = new byte[Math.Min(dataLength, 4096)];
+
+                int tol = 0;
+                if (msgData.Length > 4)
+                {
+                    byte[] buf1 = Encoding.UTF8.GetBytes(msgData);
+                    tol = buf1.Length;
+                    if (tol > buf.Length)
+                    {
+                        Array.Resize(ref buf, Math.Min(dataLength, tol));
+                    }
+                    for (int i = 0; i < tol; i++)
+                    {
+                        buf[i] = buf1[i];
+                    }
+                }
+
+                DateTime d1 = DateTime.Now;
+                while (tol < dataLength)
+                {
+                    EnsureCapacity(ref buf, tol, dataLength);
+                    int l1 = stream.Read(buf, tol, buf.Length - tol);
+                    if (l1 <= 0)
+                    {
+                        throw new IOException("Connection closed.");
+                    }
+                    DateTime d2 = DateTime.Now;
+                    TimeSpan sp = d2.Subtract(d1);
+                    if (sp.TotalMilliseconds > 1000)
+                    {
+                        Send("\r\n");
+                        d1 = DateTime.Now;
+                    }
+                    tol += l1;
+                }
+
+            }
+            catch (Exception ex)
+            {
+            }
+            return buf;
+        }
+
+        private byte[] GetPreviewData(String msg)
+        {
+            byte[] buf = null;
+            try
+            {
+                dataLength = 0;
+                msgs = Regex.Split(msg, ":::");
+
+                try
+                {
+                    dataLength = int.Parse(msgs[1]);
+                }
+                catch (Exception ex)
+                {
+                    return null;
+                }
+                buf = new byte[Math.Min(dataLength, 4096)];
+
+                int tol = 0;
+                if (msgs.Length > 4 && msgs[4].Length > 0)
+                {
+                    byte[] buf1 = Encoding.UTF8.GetBytes(msgs[4]);
+                    tol = buf1.Length;
+                    if (tol > buf.Length)
+                    {
+                        Array.Resize(ref buf, Math.Min(dataLength, tol));
+                    }
+                    for (int i = 0; i < tol; i++)
+                    {
+                        buf[i] = buf1[i];
+                    }
+                }
+
+                DateTime d1 = DateTime.Now;
+                while (tol < dataLength)
+                {
+                    EnsureCapacity(ref buf, tol, dataLength);
+                    int l1 = mStream.Read(buf, tol, buf.Length - tol);
+                    if (l1 <= 0)
+                    {
+                        throw new IOException("Connection closed.");
+                    }
+                    DateTime d2 = DateTime.Now;
+                    TimeSpan sp = d2.Subtract(d1);
+                    if (sp.TotalMilliseconds > 1000)
+                    {
+                        Send("\r\n");
+                        d1 = DateTime.Now;
+                    }
+                    tol += l1;
+                }
+
+            }
+            catch (Exception ex)
+            {
+            }
+            return buf;
+        }
+        private byte[] PrepareFileData(String msg)
+        {
+            mFileReceiveResult = 0;
+            byte[] buf = null;
+            try
+            {
+                dataLength = 0;
+                msgs = Regex.Split(msg, ":::");
+                if (msg.Contains("NOFILE"))
+                {
+                    mFileReceiveResult = 2;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("File is not available, please take photo first."));
+                    return null;
+                }
+                if (msg.Contains("FILEERROR"))
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                    return null;
+                }
+
+                if (msgs.Length > 4)
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                    return null;
+                }
+
+                try
+                {
+                    try
+                    {
+                        dataLength = int.Parse(msgs[1]);
+                    }
+                    catch (Exception ex)
+                    {
+                        mFileReceiveResult = 3;
+                        MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                        return null;
+                    }
+
+                    if (mFileReceiveResult == 0)  {
+                        DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(28, msg, null, 0));
+                        buf = new byte[Math.Min(dataLength, 4096)];
+                        int tol = 0;
+                        String stror = "0" + "/" + "0";
+                        DateTime d1 = DateTime.Now;
+                        while (tol < dataLength)
+                        {
+                            EnsureCapacity(ref buf, tol, dataLength);
+                            int bytesRead = mStream.Read(buf, tol, buf.Length - tol);
+                            if (bytesRead <= 0)
+                            {
+                                throw new IOException("Connection closed.");
+                            }
+                            tol += bytesRead;
+                            DateTime d2 = DateTime.Now;
+                            TimeSpan sp = d2.Subtract(d1);
+                            if (sp.TotalMilliseconds > 1000)
+                            {
+                                Send("\r\n");
+                                d1 = DateTime.Now;
+                            }
+                            stror = tol.ToString() + " / " + dataLength.ToString();
+                            MessageEvent.Invoke(mWifiService, new MessageEventArgs(stror));
+                        }
+                        mFileReceiveResult = 1;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                }
+                finally
+                {
+                    mFileReceiveResult = 1;
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+            return buf;
+        }
+        private static void EnsureCapacity(ref byte[] buf, int filled, int length)
+        {
+            if (filled < buf.Length)
+            {
+                return;
+            }
+            Array.Resize(ref buf, (int)Math.Min((long)length, Math.Max(4096L, (long)buf.Length * 2)));
+        }
+
+        private byte[] PrepareFileListData(String msg)
+        {
+            mFileReceiveResult = 0;
+            byte[] buf = null;
+            try
+            {
+                dataLength = 0;
+                msgs = Regex.Split(msg, ":::");
+                if (msg.Contains("NOFILES"))
+                {
+                    mFileReceiveResult = 2;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Folder (File) is not available, please take photo first."));
+                    return null;
+                }
+                if (msg.Contains("NOFOLDER"))
+                {
+                    mFileReceiveResult = 2;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Folder (File) is not available, please take photo first."));
+                    return null;
+                }
+                if (msg.Contains("FOLDERERROR"))
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
+                    return null;
+                }
+
+                if (msgs.Length < 2)
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
+                    return null;
+                }
+
+                try
+                {
+                    try
+                    {
+                        dataLength = int.Parse(msgs[1]);
+                    }
+                    catch (Exception ex)
+                    {
+                        mFileReceiveResult = 3;
+                        MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
+                        return null;
+                    }
+
+                    if (mFileReceiveResult == 0)
+                    {
+                        buf = new byte[Math.Min(dataLength, 4096)];
+                        int tol = 0;
+                        while (tol < dataLength)
+                        {
+                            EnsureCapacity(ref buf, tol, dataLength);
+                            int bytesRead = mStream.Read(buf, tol, buf.Length - tol);
+                            if (bytesRead <= 0)
+                            {
+                                throw new IOException("Connection closed.");
+                            }
+                            tol += bytesRead;
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    mFileReceiveResult = 3;
+                    MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
+                }
+                finally
+                {
+                    mFileReceiveResult = 1;
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+            return buf;
+        }
+    }
+}
