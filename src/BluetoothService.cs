@@ -77,7 +77,7 @@ namespace CameraRemotePCSync
                 mAddress = addr;
                 mClient.Connect(mAddress, AppShared.OurServiceClassId);
                 mStream = mClient.GetStream();
-                this.SetConnection(mStream, true, mClient.RemoteEndPoint);
+                this.SetConnection(mStream, true, mClient.Client.RemoteEndPoint as BluetoothEndPoint);
                 ThreadPool.QueueUserWorkItem(ReadMessagesToEnd_Runner, mStream);
             }
             catch (SocketException sox)
@@ -138,7 +138,7 @@ namespace CameraRemotePCSync
             {
                 mClient = mListener.AcceptBluetoothClient();
                 mStream = mClient.GetStream();
-                this.SetConnection(mStream, false, mClient.RemoteEndPoint);
+                this.SetConnection(mStream, false, mClient.Client.RemoteEndPoint as BluetoothEndPoint);
                 ReadMessagesToEnd(mStream);
             }
         }

@@ -9,9 +9,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
-using InTheHand.Net.Bluetooth;
-using InTheHand.Net.Bluetooth.AttributeIds;
-using InTheHand.Net.Bluetooth.Factory;
 using System.Text.RegularExpressions;
 
 using System.IO;

@@ -222,6 +222,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception e)
             {
+                connectDone.Set();
                 ConnectionFailed();
             }
         }
@@ -617,7 +618,7 @@ namespace CameraRemotePCSync
             try
             {
                 str = System.Text.Encoding.UTF8.GetString(data, 0, data.Length);
-                str = str.Replace("\r\n", "").Trim();
+                str = str.Replace("\r\n", "").TrimEnd('\0').Trim();
                 mDataValues = Regex.Split(str, ":::");                
             }
             catch (Exception ex)
@@ -637,7 +638,7 @@ namespace CameraRemotePCSync
             {
                 byte[] buffer = new byte[4096];
 
-                int offset = 0;
+                int offset = -1;
                 while (mSocket.Connected)
                 {
                     msg = "";
@@ -697,8 +698,7 @@ namespace CameraRemotePCSync
                                 }
                             }
                         }
-                        offset = -1;
-                        buffer = new byte[4096];
+                        throw new IOException("Connection closed.");
                     }
                     else
                     {

@@ -1,0 +1,29 @@
+using System.Drawing;
+using CameraRemotePCSync.Controls;
+using Xunit;
+
+namespace CameraRemotePCSync.Tests
+{
+    public class SharedTests
+    {
+        [Fact]
+        public void ByteArrayToImage_GivesNullForNoOrUndecodableBytes()
+        {
+            Assert.Null(AppShared.byteArrayToImage(null));
+            Assert.Null(AppShared.byteArrayToImage(new byte[] { 1, 2, 3 }));
+            Assert.Equal(new Size(6, 4), AppShared.byteArrayToImage(FakeCamera.Png(6, 4)).Size);
+        }
+
+        [Fact]
+        public void GridPanel_LetterboxesAWideImageInItsFrame()
+        {
+            using (GridPanel panel = new GridPanel())
+            {
+                panel.Size = new Size(480, 320);
+                panel.Image = new Bitmap(1920, 1080);
+                panel.SetDrawRect();
+                Assert.Equal(new Rectangle(0, 25, 480, 270), panel.DrawRect);
+            }
+        }
+    }
+}

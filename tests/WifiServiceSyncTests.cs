@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+namespace CameraRemotePCSync.Tests
+{
+    public class WifiServiceSyncTests
+    {
+        private readonly BlockingCollection<string> mConnectionMessages = new BlockingCollection<string>();
+        private readonly BlockingCollection<DataReceivedEventArgs> mData = new BlockingCollection<DataReceivedEventArgs>();
+
+        private WifiServiceSync CreateLink(int port)
+        {
+            WifiServiceSync link = new WifiServiceSync("127.0.0.1", port);
+            link.SelectedDevice = true;
+            link.ConnectionEvent += (sender, e) => mConnectionMessages.Add(e.Message);
+            link.DataReceivedEvent += (sender, e) => mData.Add(e);
+            link.MessageEvent += (sender, e) => { };
+            return link;
+        }
+
+        private string NextConnectionMessage()
+        {
+            string message;
+            return mConnectionMessages.TryTake(out message, 10000) ? message : null;
+        }
+
+        private DataReceivedEventArgs NextData()
+        {
+            DataReceivedEventArgs data;
+            Assert.True(mData.TryTake(out data, 10000));
+            return data;
+        }
+
+        [Fact]
+        public void Connect_WhereNothingListens_ReportsFailureAndReturns()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            // An earlier connection in this process leaves the wait open; close it again.
+            ((ManualResetEvent)typeof(WifiServiceSync).GetField("connectDone", BindingFlags.Static | BindingFlags.NonPublic)
+                .GetValue(null)).Reset();
+
+            WifiServiceSync link = CreateLink(port);
+            Thread connect = new Thread(link.Connect);
+            connect.Start();
+
+            Assert.True(connect.Join(5000));
+            Assert.Equal("Connection closed.", NextConnectionMessage());
+            Assert.Equal("Connection failed.", NextConnectionMessage());
+        }
+
+        [Fact]
+        public void CameraClosingTheLink_ReportsConnectionLost()
+        {
+            using (FakeCamera camera = new FakeCamera())
+            {
+                WifiServiceSync link = CreateLink(camera.Port);
+                link.Connect();
+                camera.Accept();
+                Assert.StartsWith("Connected remote.", NextConnectionMessage());
+
+                camera.CloseLink();
+                Assert.Equal("Connection closed.", NextConnectionMessage());
+                Assert.Equal("Connection lost.", NextConnectionMessage());
+            }
+        }
+
+        [Fact]
+        public void FirstLineAfterConnecting_IsRead()
+        {
+            using (FakeCamera camera = new FakeCamera())
+            {
+                WifiServiceSync link = CreateLink(camera.Port);
+                link.Connect();
+                camera.Accept();
+                camera.Send("PHOTORESULT:::1");
+
+                DataReceivedEventArgs data = NextData();
+                Assert.Equal(ReceivedDataType.PhotoResult, data.DataType);
+                Assert.Equal(1, data.Result);
+                link.Stop();
+            }
+        }
+
+        [Fact]
+        public void LineText_IsTheLineSent()
+        {
+            using (FakeCamera camera = new FakeCamera())
+            {
+                WifiServiceSync link = CreateLink(camera.Port);
+                link.Connect();
+                camera.Accept();
+                camera.Send("ZOOMRESULT:::2");
+                camera.Send("CAMERASETTINGS:::4000x3000:::HIGH");
+
+                Assert.Equal("ZOOMRESULT:::2", NextData().Message);
+                Assert.Equal("CAMERASETTINGS:::4000x3000:::HIGH", NextData().Message);
+                link.Stop();
+            }
+        }
+    }
+}
