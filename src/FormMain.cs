@@ -80,7 +80,8 @@ namespace CameraRemotePCSync
         }
 
         /// <summary>
-        /// Stops the open link; what it reports after that no longer reaches the window.
+        /// Stops the open link. The Wi-Fi link's reader may report the closed socket from its own
+        /// thread, at the same time, as lost; so it is let go first and the window says it closed.
         /// </summary>
         private void CloseConnection()
         {
@@ -88,10 +89,11 @@ namespace CameraRemotePCSync
             {
                 WifiServiceSync wifiService = mWifiService;
                 mWifiService = null;
-                wifiService.Stop();
                 wifiService.ConnectionEvent -= Link_ConnectionEvent;
                 wifiService.DataReceivedEvent -= Link_DataReceivedEvent;
                 wifiService.MessageEvent -= Link_MessageEvent;
+                wifiService.Stop();
+                ShowStatus("Connection closed.");
             }
             if (mBluetoothService != null)
             {

@@ -28,7 +28,7 @@ namespace CameraRemotePCSync.Tests
         }
 
         [Fact]
-        public void BluetoothConnect_ShowsPreviewAndFillsWifiFields_AndAMalformedAddressFails()
+        public void BluetoothConnect_ShowsPreviewFillsWifiFieldsAndDisconnects_AndAMalformedAddressFails()
         {
             using (MainWindow window = new MainWindow())
             {
@@ -45,6 +45,9 @@ namespace CameraRemotePCSync.Tests
                 MainWindow.WaitFor(() => panel.Image != null && window.Get<TextBox>("txtPort").Text == "8890");
                 Assert.Equal(new Size(60, 40), panel.Image.Size);
                 Assert.Equal("127.0.0.1", window.Get<TextBox>("txtIp").Text);
+
+                window.Click("btnDisconnect");
+                Assert.True(window.Camera.Closed.WaitOne(5000));
 
                 window.Get<TextBox>("txtDeviceAddress").Text = "00:11:22";
                 window.Click("btnBluetoothConnect");

@@ -48,7 +48,7 @@ namespace CameraRemotePCSync.Tests
                 .GetValue(null)).Reset();
 
             WifiServiceSync link = CreateLink(port);
-            Thread connect = new Thread(link.Connect);
+            Thread connect = new Thread(link.Connect) { IsBackground = true };
             connect.Start();
 
             Assert.True(connect.Join(5000));
@@ -73,7 +73,7 @@ namespace CameraRemotePCSync.Tests
         }
 
         [Fact]
-        public void FirstLineAfterConnecting_IsRead()
+        public void LineTexts_FromTheFirstLineOn_AreTheLinesSent()
         {
             using (FakeCamera camera = new FakeCamera())
             {
@@ -81,26 +81,12 @@ namespace CameraRemotePCSync.Tests
                 link.Connect();
                 camera.Accept();
                 camera.Send("PHOTORESULT:::1");
-
-                DataReceivedEventArgs data = NextData();
-                Assert.Equal(ReceivedDataType.PhotoResult, data.DataType);
-                Assert.Equal(1, data.Result);
-                link.Stop();
-            }
-        }
-
-        [Fact]
-        public void LineText_IsTheLineSent()
-        {
-            using (FakeCamera camera = new FakeCamera())
-            {
-                WifiServiceSync link = CreateLink(camera.Port);
-                link.Connect();
-                camera.Accept();
-                camera.Send("ZOOMRESULT:::2");
                 camera.Send("CAMERASETTINGS:::4000x3000:::HIGH");
 
-                Assert.Equal("ZOOMRESULT:::2", NextData().Message);
+                DataReceivedEventArgs photoResult = NextData();
+                Assert.Equal(ReceivedDataType.PhotoResult, photoResult.DataType);
+                Assert.Equal(1, photoResult.Result);
+                Assert.Equal("PHOTORESULT:::1", photoResult.Message);
                 Assert.Equal("CAMERASETTINGS:::4000x3000:::HIGH", NextData().Message);
                 link.Stop();
             }
