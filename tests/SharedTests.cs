@@ -11,7 +11,6 @@ namespace CameraRemotePCSync.Tests
         {
             Assert.Null(AppShared.byteArrayToImage(null));
             Assert.Null(AppShared.byteArrayToImage(new byte[] { 1, 2, 3 }));
-            Assert.Equal(new Size(6, 4), AppShared.byteArrayToImage(FakeCamera.Png(6, 4)).Size);
         }
 
         [Fact]

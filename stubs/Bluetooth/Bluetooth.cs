@@ -14,11 +14,8 @@ namespace InTheHand.Net
 {
     public class BluetoothAddress
     {
-        private readonly ulong mValue;
-
-        private BluetoothAddress(ulong value)
+        private BluetoothAddress()
         {
-            mValue = value;
         }
 
         /// <summary>
@@ -37,7 +34,7 @@ namespace InTheHand.Net
             {
                 throw new FormatException("Invalid Bluetooth address: " + bluetoothString);
             }
-            return new BluetoothAddress(value);
+            return new BluetoothAddress();
         }
     }
 
