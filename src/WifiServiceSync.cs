@@ -414,10 +414,6 @@ namespace CameraRemotePCSync
                     mFileReceiveResult = 3;
                     this.MessageEvent(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
                 }
-                finally
-                {
-                    mFileReceiveResult = 1;
-                }
 
                 return result;
             }

@@ -192,6 +192,12 @@ namespace CameraRemotePCSync.Tests
 
                 window.Camera.Send("FILECONTENT:::NOFILE");
                 MainWindow.WaitFor(() => window.Get<Label>("lblMessage").Text == "File is not available, please take photo first.");
+
+                window.Camera.Send("FILECONTENT:::99999:::cut.jpg", photo);
+                window.Camera.CloseLink();
+                MainWindow.WaitFor(() => window.Status == "Connection lost.");
+                Assert.Equal("Error occurred to retrieve a file, please try again.", window.Get<Label>("lblMessage").Text);
+                Assert.False(File.Exists(Path.Combine(folder, "cut.jpg")));
             }
             Directory.Delete(folder, true);
         }
