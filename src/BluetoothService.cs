@@ -31,7 +31,7 @@ namespace CameraRemotePCSync
         ManualResetEvent connectDone = new ManualResetEvent(false);
         ManualResetEvent sendDone = new ManualResetEvent(false);
         ManualResetEvent receiveDone = new ManualResetEvent(false);
-        char[] mStreamData;
+        byte[] mStreamData;
         int mBytesRead;
         ReceivedAction mLastDataReceiveAction = ReceivedAction.None;
         int mVideoStatus = 2; //none, preview, recording
@@ -106,6 +106,7 @@ namespace CameraRemotePCSync
                 sError = sError + " (" + sox.ErrorCode + ") -- ";
                 message = "Bluetooth connection failed: " + sox.Message;
                 message = sError + message;
+                mClient.Close();
                 mConnected = false;
                 SetStatus(ConnectionStatus.None);
                 MessageEvent(mBluetoothService, new MessageEventArgs(message));
@@ -113,6 +114,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception ex)
             {
+                mClient.Close();
                 mConnected = false;
                 SetStatus(ConnectionStatus.None);
                 message = "Bluetooth connection failed: " + ex.Message;
@@ -154,7 +156,9 @@ namespace CameraRemotePCSync
                 return;
             }
             mClosing = false;
-            mTextWriter = new StreamWriter(peerStream);
+            // The window's commands and the reader's pause and keep-alive lines write from
+            // different threads.
+            mTextWriter = TextWriter.Synchronized(new StreamWriter(peerStream));
             mTextWriter.NewLine = "\r\n";
             mConnected = true;
             ConnectionEvent(this, new ConnectionEventArgs(ConnectionStatus.Connected, "Connected to " + mDeviceName));
@@ -239,32 +243,38 @@ namespace CameraRemotePCSync
         void ReadMessagesToEnd(Stream peer)
         {
             if (mStreamData == null)
-                mStreamData = new char[4096];
-            StreamReader reader = new System.IO.StreamReader(peer);
+                mStreamData = new byte[4096];
             while (true)
             {
                 if (peer == null)
-                    break;
-
-                if (reader == null)
                     break;
 
                 string line;
                 try
                 {
                     if (!peer.CanRead)
-                        continue;
+                        break;
 
                     if (!SelectedDevice)
                     {
                         Pause();
+                        Thread.Sleep(1000);
                         continue;
                     }
-                    mBytesRead = reader.Read(mStreamData, 0, 4096);
+                    // One line a read, byte by byte: the bytes after a preview or file header
+                    // stay in the stream for the readers below.
+                    mBytesRead = 0;
+                    int data;
+                    while (mBytesRead < mStreamData.Length && (data = peer.ReadByte()) != -1)
+                    {
+                        mStreamData[mBytesRead++] = (byte)data;
+                        if (data == 10)
+                            break;
+                    }
 
-                    line = new string(mStreamData, 0, mBytesRead);
+                    line = System.Text.Encoding.UTF8.GetString(mStreamData, 0, mBytesRead);
                     if (line.EndsWith("\r\n"))
-                    line = line.Replace("\r\n", "");
+                    line = line.Remove(line.Length - 2);
                 }
                 catch (System.IO.IOException)
                 {   // likely the user disconnected
@@ -279,13 +289,13 @@ namespace CameraRemotePCSync
                 if (line == null || mBytesRead == 0)
                 {
                     mConnected = false;
-                    ConnectionEvent(mBluetoothService, new ConnectionEventArgs(ConnectionStatus.Connected, "Connection closed."));
+                    ConnectionEvent(mBluetoothService, new ConnectionEventArgs(ConnectionStatus.None, "Connection closed."));
                     SetStatus(ConnectionStatus.None);
                     break;
                 }
                 GetReceivedDataInfo(line, peer);
 
-                mStreamData = new char[4096];
+                mStreamData = new byte[4096];
             }
             ConnectionCleanup();
 
@@ -447,7 +457,7 @@ namespace CameraRemotePCSync
                     else
                     {
                         msgs = Regex.Split(line, ":::");
-                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, line2));
+                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, line));
                     }
                 }
                 if (bDelayed)
@@ -466,6 +476,10 @@ namespace CameraRemotePCSync
                     {
                         mLastDataReceiveAction = ReceivedAction.None;
                         return;
+                    }
+                    if (mPreviewImage != null)
+                    {
+                        mPreviewImage.Dispose();
                     }
                     mPreviewImage = AppShared.byteArrayToImage(PreviewContainer.ImageData);
                     mPreviewData = PreviewContainer.ImageData;
@@ -489,6 +503,10 @@ namespace CameraRemotePCSync
                 if (line.Contains("FILEPREVIEWCONTENT"))//preview data with byte[]
                 {
                     mPreviewData = GetPhotoSavePreviewData(line, peer);
+                    if (mPreviewImage != null)
+                    {
+                        mPreviewImage.Dispose();
+                    }
                     mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
                     DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.PreviewImageInfo, line, mPreviewData));
                 }
@@ -584,7 +602,7 @@ namespace CameraRemotePCSync
                         throw new EndOfStreamException();
                     }
                     DateTime end = DateTime.Now;
-                    if (end.Subtract(start).Milliseconds > 1000)
+                    if (end.Subtract(start).TotalMilliseconds > 1000)
                     {
                         Send("\r\n");
                         start = DateTime.Now;
@@ -626,7 +644,7 @@ namespace CameraRemotePCSync
                     }
                     DateTime end = DateTime.Now;
                     TimeSpan elapsed = end.Subtract(start);
-                    if (elapsed.Milliseconds > 1000)
+                    if (elapsed.TotalMilliseconds > 1000)
                     {
                         Send("\r\n");
                         start = DateTime.Now;
@@ -685,7 +703,7 @@ namespace CameraRemotePCSync
                     totalReceivedBytes += receivedBytes;
                     DateTime end = DateTime.Now;
                     TimeSpan elapsed = end.Subtract(start);
-                    if (elapsed.Milliseconds > 1000)
+                    if (elapsed.TotalMilliseconds > 1000)
                     {
                         Send("\r\n");
                         start = DateTime.Now;

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -63,18 +64,17 @@ namespace CameraRemotePCSync.Tests
         }
 
         /// <summary>
-        /// Sends a line and then its bytes, after a pause so that a line reader does not take
-        /// them with the line.
+        /// Sends a line and its bytes in one write, so that they reach the PC together.
         /// </summary>
         public void Send(string line, byte[] data = null)
         {
             byte[] bytes = Encoding.UTF8.GetBytes(line + "\r\n");
-            mStream.Write(bytes, 0, bytes.Length);
-            if (data != null)
-            {
-                Thread.Sleep(300);
-                mStream.Write(data, 0, data.Length);
-            }
+            Write(data == null ? bytes : bytes.Concat(data).ToArray());
+        }
+
+        public void Write(byte[] data)
+        {
+            mStream.Write(data, 0, data.Length);
         }
 
         public string ReadLine()

@@ -46,6 +46,10 @@ namespace CameraRemotePCSync.Tests
                 Assert.Equal(new Size(60, 40), panel.Image.Size);
                 Assert.Equal("127.0.0.1", window.Get<TextBox>("txtIp").Text);
 
+                window.Camera.Send("CAMERASETTINGS:::4000x3000:::HIGH\r\nPHOTORESULT:::1");
+                MainWindow.WaitFor(() => window.Shows("Photo result: 1"));
+                Assert.True(window.Shows("Camera settings: CAMERASETTINGS:::4000x3000:::HIGH"));
+
                 window.Click("btnDisconnect");
                 Assert.True(window.Camera.Closed.WaitOne(5000));
 

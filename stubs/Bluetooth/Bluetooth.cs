@@ -90,6 +90,14 @@ namespace InTheHand.Net.Sockets
             return mTcpClient.GetStream();
         }
 
+        public void Close()
+        {
+            if (mTcpClient != null)
+            {
+                mTcpClient.Close();
+            }
+        }
+
         internal static int GetPort()
         {
             int port;

@@ -22,12 +22,6 @@ namespace CameraStandIn
 {
     static class Program
     {
-        /// <summary>
-        /// Between a line and its bytes: the Bluetooth link reads lines through a StreamReader,
-        /// which would otherwise take the start of the bytes with the line.
-        /// </summary>
-        private const int BYTES_DELAY = 300;
-
         private static readonly object mSendLock = new object();
         private static NetworkStream mStream = null;
         private static volatile bool mPreviewing = false;
@@ -166,7 +160,6 @@ namespace CameraStandIn
                     mStream.Write(bytes, 0, bytes.Length);
                     foreach (byte[] data in files)
                     {
-                        Thread.Sleep(BYTES_DELAY);
                         mStream.Write(data, 0, data.Length);
                     }
                     return true;
