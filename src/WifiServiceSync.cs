@@ -13,9 +13,9 @@ namespace CameraRemotePCSync
 {
     public class WifiServiceSync
     {
-        private static ManualResetEvent connectDone = new ManualResetEvent(false);
-        private static ManualResetEvent sendDone = new ManualResetEvent(false);
-        private static ManualResetEvent receiveDone = new ManualResetEvent(false);
+        private ManualResetEvent connectDone = new ManualResetEvent(false);
+        private ManualResetEvent sendDone = new ManualResetEvent(false);
+        private ManualResetEvent receiveDone = new ManualResetEvent(false);
 
         public string Ip = "0.0.0.0";
         public int Port;
@@ -27,7 +27,7 @@ namespace CameraRemotePCSync
         private NetworkStream mStream = null;
         private ConnectionStatus Status;
         private BackgroundWorker mReceiver = null;
-        public static string mDataString = "";
+        public string mDataString = "";
 
         private String msg;
         public byte[] mPreviewData = null;
@@ -187,6 +187,7 @@ namespace CameraRemotePCSync
                 ServerIp = new IPEndPoint(IPAddress.Parse(Ip), this.Port);
 
                 mSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                connectDone.Reset();
                 mSocket.BeginConnect(ServerIp, new AsyncCallback(ConnectCallback), mSocket);
 
                 // Wait for connect.
@@ -482,16 +483,14 @@ namespace CameraRemotePCSync
                                 throw new IOException("Connection closed.");
                             offset += data;
                         }
+
+                        mFileReceiveResult = 1;
                     }
                 }
                 catch (Exception ex)
                 {
                     mFileReceiveResult = 3;
                     this.MessageEvent(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
-                }
-                finally
-                {
-                    mFileReceiveResult = 1;
                 }
 
                 return result;
@@ -608,7 +607,7 @@ namespace CameraRemotePCSync
             }
         }
 
-        private static string getBytesString(byte[] data)
+        private string getBytesString(byte[] data)
         {
             string str = "";
             try
@@ -625,8 +624,8 @@ namespace CameraRemotePCSync
 
         const int REMOTE_FILE_MSG_LENGTH = 5;
 
-        public static byte[] mBufferBytesPreview = null;
-        public static string[] mDataValues;
+        public byte[] mBufferBytesPreview = null;
+        public string[] mDataValues;
 
         private void Connected(object sender, DoWorkEventArgs e)
         {
@@ -645,7 +644,9 @@ namespace CameraRemotePCSync
                         {
                             if (!SelectedDevice)
                             {
-                                Pause();
+                                // A line's bytes are dropped; the camera is told once a line to pause.
+                                if (data == 10)
+                                    Pause();
                                 continue;
                             }
                             offset++;
@@ -796,6 +797,7 @@ namespace CameraRemotePCSync
                 // Convert the string data to byte data using UTF-8 encoding.
                 byte[] byteData = System.Text.Encoding.UTF8.GetBytes(data);
                                                                             
+                sendDone.Reset();
                 mSocket.BeginSend(byteData, 0, byteData.Length, 0, new AsyncCallback(SendCallback), mSocket);
 
                 sendDone.WaitOne();
@@ -1086,10 +1088,6 @@ namespace CameraRemotePCSync
                     mFileReceiveResult = 3;
                     this.MessageEvent(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
                 }
-                finally
-                {
-                    mFileReceiveResult = 1;
-                }
             }
             catch (Exception ex)
             {
@@ -1155,16 +1153,14 @@ namespace CameraRemotePCSync
                                 throw new IOException("Connection closed.");
                             offset += data;
                         }
+
+                        mFileReceiveResult = 1;
                     }
                 }
                 catch (Exception ex)
                 {
                     mFileReceiveResult = 3;
                     this.MessageEvent(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
-                }
-                finally
-                {
-                    mFileReceiveResult = 1;
                 }
             }
             catch (Exception ex)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -43,9 +42,6 @@ namespace CameraRemotePCSync.Tests
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            // An earlier connection in this process leaves the wait open; close it again.
-            ((ManualResetEvent)typeof(WifiServiceSync).GetField("connectDone", BindingFlags.Static | BindingFlags.NonPublic)
-                .GetValue(null)).Reset();
 
             WifiServiceSync link = CreateLink(port);
             Thread connect = new Thread(link.Connect) { IsBackground = true };
@@ -89,6 +85,54 @@ namespace CameraRemotePCSync.Tests
                 Assert.Equal("PHOTORESULT:::1", photoResult.Message);
                 Assert.Equal("CAMERASETTINGS:::4000x3000:::HIGH", NextData().Message);
                 link.Stop();
+            }
+        }
+
+        [Fact]
+        public void Lines_WhileTheDeviceIsNotSelected_AreDroppedWithOnePauseEach()
+        {
+            using (FakeCamera camera = new FakeCamera())
+            {
+                WifiServiceSync link = CreateLink(camera.Port);
+                link.SelectedDevice = false;
+                link.Connect();
+                camera.Accept();
+                camera.Send("PHOTORESULT:::1");
+                Assert.Equal("21", camera.ReadLine());
+
+                link.SelectedDevice = true;
+                link.Refresh();
+                Assert.Equal("13", camera.ReadLine());
+                Assert.Empty(mData);
+                link.Stop();
+            }
+        }
+
+        [Fact]
+        public void TwoLinks_KeepTheirLinesApart()
+        {
+            using (FakeCamera first = new FakeCamera())
+            using (FakeCamera second = new FakeCamera())
+            {
+                WifiServiceSync firstLink = CreateLink(first.Port);
+                firstLink.Connect();
+                first.Accept();
+                WifiServiceSync secondLink = CreateLink(second.Port);
+                secondLink.Connect();
+                second.Accept();
+
+                // The first link reads the file's bytes while the second takes a line.
+                first.Send("FILECONTENT:::3:::a.jpg");
+                Assert.Equal((ReceivedDataType)28, NextData().DataType);
+                second.Send("PHOTORESULT:::5");
+                Assert.Equal(5, NextData().Result);
+                first.Write(new byte[] { 1, 2, 3 });
+
+                DataReceivedEventArgs file = NextData();
+                Assert.Equal(ReceivedDataType.FileContent, file.DataType);
+                Assert.Equal("FILECONTENT:::3:::a.jpg", file.Message);
+                firstLink.Stop();
+                secondLink.Stop();
             }
         }
     }
