@@ -202,12 +202,12 @@ namespace CameraRemotePCSync.Controls
             float imgRate = (float)Image.Width/ Image.Height;
             float rateInitImg = 1.5f;
 
-            // Wider than 3:2 means letterboxing. A 1920x1080 image in a 480-wide frame gets height
-            // 480*1080/1920 = 270, and on a 320-high control the top offset is (320-270)/2 = 25.
-            // The width stays the control width.
+            // Wider than 3:2 means letterboxing. The width stays the control width and the height
+            // follows it: a 1920x1080 image in a 480-wide control gets height 480*1080/1920 = 270,
+            // and on a 320-high control the top offset is (320-270)/2 = 25.
             if (imgRate > rateInitImg)
             {
-                wh = FRAME_WIDTH * Image.Height / Image.Width;
+                wh = ww * Image.Height / Image.Width;
                 h = (this.Height - wh) / 2;
             }
             else if (imgRate < rateInitImg)

@@ -183,6 +183,14 @@ namespace CameraRemotePCSync.Controls
                     return;
                 }
 
+                if (mImage != null)
+                {
+                    mImage.Dispose();
+                }
+                if (mBitmap != null)
+                {
+                    mBitmap.Dispose();
+                }
                 mImage = ScaleImage(image, 256, 160);
 
                 if (mImage != null)
@@ -320,10 +328,9 @@ namespace CameraRemotePCSync.Controls
                     }
                 }
 
-                // Each bin is weighted by its own value, taken as a percentage of the total
-                // pixels, scaled by 0.8 and capped at the 80 px frame height. For example, bin 100
-                // holding 4096 of 40960 pixels gives 409600*100/40960 = 1000, then 800, then the
-                // cap of 80.
+                // Each bin is taken as a percentage of the total pixels, scaled by 0.8 and capped
+                // at the 80 px frame height. For example, bin 100 holding 4096 of 40960 pixels
+                // gives 4096*100/40960 = 10, then 8.
                 float maxHeight = 0.8f;
                 float ratio = 128.0f / 255.0f;
 
@@ -333,66 +340,66 @@ namespace CameraRemotePCSync.Controls
                 if (mDrawMode == DrawMode.Gray)
                 {
                     displayGray = new int[FRAME_WIDTH];
-                    for (int i = 0; i < 255; i++)
+                    for (int i = 0; i < 256; i++)
                     {
 
-                        int value = pixelsGray[i] * i;
-                        // Maps bins 0 to 254 onto columns 0 to 127. Pairs of bins land on the same
-                        // column, and the later bin's height overwrites the earlier one.
+                        int value = pixelsGray[i];
+                        // Maps bins 0 to 255 onto columns 0 to 127. Pairs of bins land on the same
+                        // column, which shows the sum of their heights.
                         w = (int)Math.Round(i * ratio);
-                        w = Math.Min(w, FRAME_WIDTH);
+                        w = Math.Min(w, FRAME_WIDTH - 1);
                         value = (int)((value * 100) / totalPixels);
                         h = (int)Math.Round(value * maxHeight);
                         h = Math.Min(h, FRAME_HEIGHT);
-                        displayGray[w] = h;
+                        displayGray[w] += h;
                     }
                 }
 
                 if (mDrawMode == DrawMode.ColorRed || mDrawMode == DrawMode.Color)
                 {
                     displayRed = new int[FRAME_WIDTH];
-                    for (int i = 0; i < 255; i++)
+                    for (int i = 0; i < 256; i++)
                     {
 
-                        int value = pixelsRed[i] * i;
+                        int value = pixelsRed[i];
                         w = (int)Math.Round(i * ratio);
-                        w = Math.Min(w, FRAME_WIDTH);
+                        w = Math.Min(w, FRAME_WIDTH - 1);
                         value = (int)((value * 100) / totalPixels);
                         h = (int)Math.Round(value * maxHeight);
                         h = Math.Min(h, FRAME_HEIGHT);
-                        displayRed[w] = h;
+                        displayRed[w] += h;
                     }
                 }
 
                 if (mDrawMode == DrawMode.ColorGreen || mDrawMode == DrawMode.Color)
                 {
                     displayGreen = new int[FRAME_WIDTH];
-                    for (int i = 0; i < 255; i++)
+                    for (int i = 0; i < 256; i++)
                     {
 
-                        int value = pixelsGreen[i] * i;
+                        int value = pixelsGreen[i];
                         w = (int)Math.Round(i * ratio);
-                        w = Math.Min(w, FRAME_WIDTH);
+                        w = Math.Min(w, FRAME_WIDTH - 1);
                         value = (int)((value * 100) / totalPixels);
                         h = (int)Math.Round(value * maxHeight);
                         h = Math.Min(h, FRAME_HEIGHT);
-                        displayGreen[w] = h;
+                        displayGreen[w] += h;
                     }
                 }
 
                 if (mDrawMode == DrawMode.ColorBlue || mDrawMode == DrawMode.Color)
                 {
                     displayBlue = new int[FRAME_WIDTH];
-                    for (int i = 0; i < 255; i++)
+                    for (int i = 0; i < 256; i++)
                     {
 
-                        int value = pixelsBlue[i] * i;
+                        int value = pixelsBlue[i];
                         w = (int)Math.Round(i * ratio);
-                        w = Math.Min(w, FRAME_WIDTH);
+                        w = Math.Min(w, FRAME_WIDTH - 1);
                         value = (int)((value * 100) / totalPixels);
                         h = (int)Math.Round(value * maxHeight);
                         h = Math.Min(h, FRAME_HEIGHT);
-                        displayBlue[w] = h;
+                        displayBlue[w] += h;
                     }
                 }
             }
