@@ -37,9 +37,9 @@ namespace CameraRemotePCSync
         ConnectionStatus Status;
         BackgroundWorker mReceiver;
         // ManualResetEvent instances signal completion.  
-        private static ManualResetEvent connectDone = new ManualResetEvent(false);
-        private static ManualResetEvent sendDone = new ManualResetEvent(false);
-        private static ManualResetEvent receiveDone = new ManualResetEvent(false);
+        private ManualResetEvent connectDone = new ManualResetEvent(false);
+        private ManualResetEvent sendDone = new ManualResetEvent(false);
+        private ManualResetEvent receiveDone = new ManualResetEvent(false);
 
         String msg;
         public byte[] mPreviewData, mFileData, mRemoteFileListData;
@@ -171,6 +171,7 @@ namespace CameraRemotePCSync
                 SetStatus(ConnectionStatus.Connecting);
                 ServerIp = new IPEndPoint(IPAddress.Parse(Ip), Port);
                 mSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                connectDone.Reset();
                 mSocket.BeginConnect(ServerIp, new AsyncCallback(ConnectCallback), mSocket);
                 connectDone.WaitOne();
             }
@@ -197,6 +198,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception ex)
             {
+                connectDone.Set();
                 ConnectionFailed();
             }
         }
@@ -214,16 +216,16 @@ namespace CameraRemotePCSync
                         l = mStream.Read(buf, 0, buf.Length);
                         if (l == 0)
                         {
-                            break;
+                            throw new IOException("Connection closed.");
                         }
                         msg = Encoding.UTF8.GetString(buf, 0, l);
                         if (msg.EndsWith("\n\r"))
                         {
-                            msg = msg.Replace("\n\r", "");
+                            msg = msg.Remove(msg.Length - 2);
                         }
                         if (msg.EndsWith("\r\n"))
                         {
-                            msg = msg.Replace("\r\n", "");
+                            msg = msg.Remove(msg.Length - 2);
                         }
 
                         bool fFocusInfo = false;
@@ -348,7 +350,7 @@ namespace CameraRemotePCSync
                             else
                             {
                                 msgs = Regex.Split(msg, ":::");
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, strmsgg, null, 0));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, msg, null, 0));
                             }
                         }
 
@@ -368,7 +370,10 @@ namespace CameraRemotePCSync
                                     String s1 = s.Trim();
                                     if (strmsgg.Length > 0)
                                     {
-                                        strmsgg1 = s1;
+                                        // The image's first bytes: all that follows the header
+                                        // line in this read, one char a byte (ISO-8859-1).
+                                        String raw = Encoding.GetEncoding(28591).GetString(buf, 0, l);
+                                        strmsgg1 = raw.Substring(raw.IndexOf("\r\n", raw.IndexOf("DATASTART")) + 2);
                                         break;
                                     }
                                     if (s1.StartsWith(":::"))
@@ -408,7 +413,7 @@ namespace CameraRemotePCSync
                             if (msg.StartsWith("FILERENAME") || msg.StartsWith("FILEDELETE"))
                             {
                                 msgs = Regex.Split(msg, ":::");
-                                String s1 = msgs[1];
+                                String s1 = msgs.Length > 1 ? msgs[1] : "";
                                 if (s1.Contains("NOFILE"))
                                 {
                                     MessageEvent.Invoke(mWifiService, new MessageEventArgs("File is not available, please take photo first."));
@@ -496,7 +501,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception ex)
             {
-                Console.WriteLine(e.ToString());
+                Console.WriteLine(ex.ToString());
                 receiveDone.Set();
                 ConnectionLost();
             }
@@ -580,6 +585,7 @@ namespace CameraRemotePCSync
                     data = data + "\r\n";
                 }
                 Byte[] buf = Encoding.UTF8.GetBytes(data);
+                sendDone.Reset();
                 mSocket.BeginSend(buf, 0, buf.Length, 0, new AsyncCallback(SendCallback), mSocket);
                 sendDone.WaitOne();
                 return true;
@@ -624,9 +630,9 @@ namespace CameraRemotePCSync
                 buf = new byte[Math.Min(dataLength, 4096)];
 
                 int tol = 0;
-                if (msgData.Length > 4)
+                if (msgData.Length > 0)
                 {
-                    byte[] buf1 = Encoding.UTF8.GetBytes(msgData);
+                    byte[] buf1 = Encoding.GetEncoding(28591).GetBytes(msgData);
                     tol = buf1.Length;
                     if (tol > buf.Length)
                     {
@@ -660,6 +666,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception ex)
             {
+                buf = null;
             }
             return buf;
         }
@@ -719,6 +726,7 @@ namespace CameraRemotePCSync
             }
             catch (Exception ex)
             {
+                buf = null;
             }
             return buf;
         }
@@ -796,10 +804,6 @@ namespace CameraRemotePCSync
                     mFileReceiveResult = 3;
                     MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred to retrieve a file, please try again."));
                 }
-                finally
-                {
-                    mFileReceiveResult = 1;
-                }
             }
             catch (Exception ex)
             {
@@ -876,16 +880,13 @@ namespace CameraRemotePCSync
                             }
                             tol += bytesRead;
                         }
+                        mFileReceiveResult = 1;
                     }
                 }
                 catch (Exception ex)
                 {
                     mFileReceiveResult = 3;
                     MessageEvent.Invoke(mWifiService, new MessageEventArgs("Error occurred, please take photo first."));
-                }
-                finally
-                {
-                    mFileReceiveResult = 1;
                 }
             }
             catch (Exception ex)
