@@ -249,12 +249,12 @@ namespace CameraRemotePCSync
                                 if (!strmsgg.Equals(""))
                                 {
                                     msgs = Regex.Split(strmsgg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(50, strmsgg, null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, strmsgg, null, 0));
                                 }
                                 else
                                 {
                                     msgs = Regex.Split(msg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(50, msg, null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, msg, null, 0));
                                 }
 
                             }
@@ -283,12 +283,12 @@ namespace CameraRemotePCSync
                                 if (!strmsgg.Equals(""))
                                 {
                                     msgs = Regex.Split(strmsgg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2101, msgs[1], null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.FocusInfo, msgs[1], null, 0));
                                 }
                                 else
                                 {
                                     msgs = Regex.Split(msg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2101, msgs[1], null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.FocusInfo, msgs[1], null, 0));
                                 }
                             }
                             catch (Exception ex)
@@ -315,12 +315,12 @@ namespace CameraRemotePCSync
                                 if (!strmsgg.Equals(""))
                                 {
                                     msgs = Regex.Split(strmsgg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2100, msgs[1], null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.EvInfo, msgs[1], null, 0));
                                 }
                                 else
                                 {
                                     msgs = Regex.Split(msg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2100, msgs[1], null, 0));
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.EvInfo, msgs[1], null, 0));
                                 }
                             }
                             catch (Exception ex)
@@ -345,12 +345,12 @@ namespace CameraRemotePCSync
                             if (!strmsgg.Equals(""))
                             {
                                 msgs = Regex.Split(strmsgg, ":::");
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, strmsgg, null, 0));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, strmsgg, null, 0));
                             }
                             else
                             {
                                 msgs = Regex.Split(msg, ":::");
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(2104, msg, null, 0));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, msg, null, 0));
                             }
                         }
 
@@ -386,7 +386,7 @@ namespace CameraRemotePCSync
 
                                 mPreviewData = GetPreviewData(strmsgg, strmsgg1, mStream);
                                 mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(9, msg, mPreviewData, 0));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.PreviewImageInfo, msg, mPreviewData, 0));
                             }
                         }
 
@@ -400,13 +400,13 @@ namespace CameraRemotePCSync
                             catch (Exception ex)
                             {
                             }
-                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(14, msg, null, ret));
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.PhotoResult, msg, null, ret));
                         }
 
                         if (msg.StartsWith("FOLDERFILES"))
                         {
                             mRemoteFileListData = PrepareFileListData(msg);
-                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(95, msg, mRemoteFileListData, mRemoteFileListCount));
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.Folders, msg, mRemoteFileListData, mRemoteFileListCount));
                         }
                         if (msg.Length > 1)
                         {
@@ -432,12 +432,12 @@ namespace CameraRemotePCSync
                         {
                             mPreviewData = GetPreviewData(msg);
                             mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
-                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(9, msg, mPreviewData, 0));
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.PreviewImageInfo, msg, mPreviewData, 0));
                         }
                         if (msg.StartsWith("FILECONTENT"))
                         {
                             mFileData = PrepareFileData(msg);
-                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(26, msg,  mFileData, mFileReceiveResult));
+                            DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.FileContent, msg,  mFileData, mFileReceiveResult));
                         }
 
                         if (msg.StartsWith("SETTINGSRESULT"))
@@ -448,7 +448,7 @@ namespace CameraRemotePCSync
                                 int setting_id = int.Parse(msgs[1]);
                                 int setting_result = int.Parse(msgs[2]);
 
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(200, msg, null, setting_result));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.SettingsResult, msg, null, setting_result));
                             }
                             catch (Exception ex)  {
                             }
@@ -461,7 +461,7 @@ namespace CameraRemotePCSync
                             try {
                                 int zoomlevel = int.Parse(msgs[1]);
 
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(73, msg, null, zoomlevel));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.ZoomResultAE, msg, null, zoomlevel));
                             }
                             catch (Exception ex)  {
                             }
@@ -476,7 +476,7 @@ namespace CameraRemotePCSync
                                 int video_id = int.Parse(msgs[1]);
                                 int video_result = int.Parse(msgs[2]);
 
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(36, msg, null, video_result));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.VideoResult, msg, null, video_result));
                             }
                             catch (Exception ex)
                             {
@@ -487,7 +487,7 @@ namespace CameraRemotePCSync
                             try
                             {
                                 msgs = Regex.Split(msg, ":::");
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(101, msg, null, 0));
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.WifiInfo, msg, null, 0));
                             }
                             catch (Exception ex)
                             {

@@ -291,7 +291,7 @@ namespace CameraRemotePCSync
                 int duration = this.PreviewContainer.GetDataDuration();
                 if (duration < 3000)
                 {
-                    this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(9, mDataString, mPreviewData, 0));
+                    this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(ReceivedDataType.PreviewImageInfo, mDataString, mPreviewData, 0));
                 }
             }
             catch (Exception ex)
@@ -516,25 +516,25 @@ namespace CameraRemotePCSync
                 if (msg.StartsWith("CAMERASETTINGS") || msg.Contains("CAMERASETTINGS"))
                 {
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(50, data, null, 0));
+                        new DataReceivedEventArgs(ReceivedDataType.CamSettings, data, null, 0));
                 }
                 else if (msg.StartsWith("FOCUSINFO") || 
                         msg.Contains("FOCUSINFO"))
                 {
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(2101, mDataValues[1], null, 0));
+                        new DataReceivedEventArgs(ReceivedDataType.FocusInfo, mDataValues[1], null, 0));
                 }
                 else if (msg.StartsWith("EVINFO") || 
                     msg.Contains("EVINFO"))
                 {
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(2100, mDataValues[1], null, 0));
+                        new DataReceivedEventArgs(ReceivedDataType.EvInfo, mDataValues[1], null, 0));
                 }
                 else if (msg.StartsWith("BATTERYDISK") || 
                     msg.Contains("BATTERYDISK"))
                 {
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(2104, data, null, 0));
+                        new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, data, null, 0));
                 }
                 else if (msg.StartsWith("PHOTORESULT"))
                 {
@@ -547,14 +547,14 @@ namespace CameraRemotePCSync
                     {
                     }
                     this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(
-                                            14,
+                                            ReceivedDataType.PhotoResult,
                                             mDataString, null, iResult));
                 }
                 else if (msg.StartsWith("FOLDERFILES"))
                 {
                     this.mRemoteFileListData = this.prepareFileListData(mDataString);
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(95, mDataString, this.mRemoteFileListData, this.mRemoteFileListCount));
+                        new DataReceivedEventArgs(ReceivedDataType.Folders, mDataString, this.mRemoteFileListData, this.mRemoteFileListCount));
                 }
                 else if (msg.StartsWith("FILERENAME") || 
                     msg.StartsWith("FILEDELETE"))
@@ -581,20 +581,20 @@ namespace CameraRemotePCSync
                 {
                     result = int.Parse(mDataValues[2]);
                     this.DataReceivedEvent(mWifiService,
-                        new DataReceivedEventArgs(200, mDataString, null, result));
+                        new DataReceivedEventArgs(ReceivedDataType.SettingsResult, mDataString, null, result));
                 }
                 else if (msg.StartsWith("ZOOMRESULT"))
                 {
                     result = int.Parse(mDataValues[1]);
                     this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(
-                                73,
+                                ReceivedDataType.ZoomResultAE,
                                 mDataString, null, result));
                 }
                 else if (msg.StartsWith("VIDEORESULT"))
                 {
                     result = int.Parse(mDataValues[2]);
                     this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(
-                                        36,
+                                        ReceivedDataType.VideoResult,
                                         mDataString, null, result));
                 }
             }
@@ -683,7 +683,7 @@ namespace CameraRemotePCSync
                                     {
                                         mFileData = this.prepareFileData(mDataString);
                                         this.DataReceivedEvent(mWifiService, new DataReceivedEventArgs(
-                                            26,
+                                            ReceivedDataType.FileContent,
                                             mDataString, mFileData, mFileReceiveResult));
                                     }
                                     else
@@ -726,7 +726,7 @@ namespace CameraRemotePCSync
                 if (bytesRead > 0)
                 {
                     state.sb.Append(Encoding.UTF8.GetString(state.buffer, 0, bytesRead));
-                    client.BeginReceive(state.buffer, 0, 1024, 0,
+                    client.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0,
                                         new AsyncCallback(ReceiveCallback), state);
                 }
                 else
