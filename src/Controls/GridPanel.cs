@@ -130,9 +130,9 @@ namespace CameraRemotePCSync.Controls
             get
             {
                 CreateParams cp = base.CreateParams;
-                // The value 32 is 0x20, the WS_EX_TRANSPARENT extended style, the same bit
-                // Histogram sets. The next line clears WS_EX_COMPOSITED (0x02000000).
-                cp.ExStyle |= FOCUS_INNER_SIZE;
+                // 0x20 is the WS_EX_TRANSPARENT extended style, the same bit Histogram sets.
+                // The next line clears WS_EX_COMPOSITED (0x02000000).
+                cp.ExStyle |= 0x00000020;
                 cp.ExStyle &= (~0x02000000);
                 return cp;
             }

@@ -38,7 +38,7 @@ namespace CameraRemotePCSync.Controls
         private static Image mImage = null;
         private static Bitmap mBitmap = null;
 
-        private static int mBitampWidth = 128;
+        private static int mBitmapWidth = 128;
         private static int mBitmapHeight = 100;
 
         private static Pen penBox;
@@ -98,9 +98,8 @@ namespace CameraRemotePCSync.Controls
 
         public void InitializeProperties()
         {
-            // Alpha 128 gives a half-dark background. The FRAME_WIDTH constant only supplies that
-            // number here and in the merge colours.
-            colorBackground = Color.FromArgb(FRAME_WIDTH, 0, 0, 0);
+            // Alpha 128 gives a half-dark background.
+            colorBackground = Color.FromArgb(128, 0, 0, 0);
             colorWhite = Color.White;
             colorGray = Color.FromArgb(158, 255, 255, 255);
             colorRed = Color.FromArgb(158, 255, 0, 0);
@@ -109,9 +108,9 @@ namespace CameraRemotePCSync.Controls
 
             // The merge colours use lower alpha so the three channels stay visible where they
             // overlap in Color mode.
-            colorRedMerge = Color.FromArgb(FRAME_WIDTH, 255, 0, 0);
+            colorRedMerge = Color.FromArgb(128, 255, 0, 0);
             colorGreenMerge = Color.FromArgb(125, 0, 255, 0);
-            colorBlueMerge = Color.FromArgb(FRAME_WIDTH, 0, 0, 255);
+            colorBlueMerge = Color.FromArgb(128, 0, 0, 255);
 
             penBox = new Pen(colorWhite);
             penGray = new Pen(colorGray);
@@ -213,8 +212,8 @@ namespace CameraRemotePCSync.Controls
 
         public Image ScaleImageForHistogram(Image src)
         {
-            float divide = (float)src.Height / (float)src.Width;
-            int thumbHeight = (int)(128 * divide);
+            float divide = (float)src.Height / src.Width;
+            int thumbHeight = (int)(FRAME_WIDTH * divide);
             return src.GetThumbnailImage(FRAME_WIDTH, thumbHeight, null, IntPtr.Zero);
         }
 
@@ -231,10 +230,10 @@ namespace CameraRemotePCSync.Controls
                     return;
                 }
 
-                mBitampWidth = mBitmap.Width;
+                mBitmapWidth = mBitmap.Width;
                 mBitmapHeight = mBitmap.Height;
-                pixelsImage = new Color[mBitampWidth * mBitmapHeight];
-                for (int i = 0; i < mBitampWidth; i++)
+                pixelsImage = new Color[mBitmapWidth * mBitmapHeight];
+                for (int i = 0; i < mBitmapWidth; i++)
                 {
                     for (int j = 0; j < mBitmapHeight; j++)
                     {
@@ -332,9 +331,9 @@ namespace CameraRemotePCSync.Controls
                 // at the 80 px frame height. For example, bin 100 holding 4096 of 40960 pixels
                 // gives 4096*100/40960 = 10, then 8.
                 float maxHeight = 0.8f;
-                float ratio = 128.0f / 255.0f;
+                float ratio = FRAME_WIDTH / 255.0f;
 
-                float totalPixels = mBitampWidth * mBitmapHeight;
+                float totalPixels = mBitmapWidth * mBitmapHeight;
                 int w;
                 int h;
                 if (mDrawMode == DrawMode.Gray)
