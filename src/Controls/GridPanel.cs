@@ -33,44 +33,11 @@ namespace CameraRemotePCSync.Controls
         public static int FRAME_WIDTH = 480;
         public static int FRAME_HEIGHT = 320;
         private const int FOCUS_INNER_SIZE = 32;
-        private const int FOCUS_OUTTER_SIZE = 80;
+        private const int FOCUS_OUTER_SIZE = 80;
 
         private System.ComponentModel.IContainer components;
 
-        private TouchPositionEventHandler _touchPosition;
-        /// <summary>
-        /// The add and remove accessors use a lock-free compare-and-swap loop. If another thread
-        /// changes the handler list between the read and the swap, the loop retries with the newer
-        /// list, so no subscription is lost.
-        /// </summary>
-        public event TouchPositionEventHandler TouchPositionEvent
-        {
-            add
-            {
-                TouchPositionEventHandler oHandler = _touchPosition;
-                TouchPositionEventHandler prevHandler;
-                do
-                {
-                    prevHandler = oHandler;
-                    TouchPositionEventHandler NewHandler = (TouchPositionEventHandler)Delegate.Combine(prevHandler, value);
-                    oHandler = System.Threading.Interlocked.CompareExchange<TouchPositionEventHandler>
-                        (ref _touchPosition, NewHandler, prevHandler);
-                } while ((object)oHandler != (object)prevHandler);
-            }
-            remove
-            {
-                TouchPositionEventHandler oHandler = _touchPosition;
-                TouchPositionEventHandler prevHandler;
-                do
-                {
-                    prevHandler = oHandler;
-                    TouchPositionEventHandler NewHandler = (TouchPositionEventHandler)Delegate.Remove(prevHandler, value);
-                    oHandler = System.Threading.Interlocked.CompareExchange<TouchPositionEventHandler>
-                        (ref _touchPosition, NewHandler, prevHandler);
-                }
-                while ((Object)oHandler != (Object)prevHandler);
-            }
-        }
+        public event TouchPositionEventHandler TouchPositionEvent;
         /// <summary>
         /// Client coordinates of the last click. The focus ring is centred here, clamped to
         /// DrawRect.
@@ -109,7 +76,7 @@ namespace CameraRemotePCSync.Controls
         public Rectangle DrawRect; //IMAGE.
 
         public Rectangle FocusInnerRect;
-        public Rectangle FocusOutterRect;
+        public Rectangle FocusOuterRect;
 
         public GridPanel()
         {
@@ -258,7 +225,7 @@ namespace CameraRemotePCSync.Controls
 
             // Both rings share one centre. The inner ring is 32 px wide and the outer ring 80 px.
             FocusInnerRect = new Rectangle(focusPosition.X - FOCUS_INNER_SIZE / 2, focusPosition.Y - FOCUS_INNER_SIZE / 2, FOCUS_INNER_SIZE, FOCUS_INNER_SIZE);
-            FocusOutterRect = new Rectangle(focusPosition.X - FOCUS_OUTTER_SIZE / 2, focusPosition.Y - FOCUS_OUTTER_SIZE / 2, FOCUS_OUTTER_SIZE, FOCUS_OUTTER_SIZE);
+            FocusOuterRect = new Rectangle(focusPosition.X - FOCUS_OUTER_SIZE / 2, focusPosition.Y - FOCUS_OUTER_SIZE / 2, FOCUS_OUTER_SIZE, FOCUS_OUTER_SIZE);
         }
 
         protected override void OnPaint(PaintEventArgs pe)
@@ -302,7 +269,7 @@ namespace CameraRemotePCSync.Controls
 
             if (ShowFocusing)
             {
-                g.DrawImage(focus_outer, FocusOutterRect);
+                g.DrawImage(focus_outer, FocusOuterRect);
                 g.DrawImage(focus_inner, FocusInnerRect);
             }
 
@@ -347,7 +314,7 @@ namespace CameraRemotePCSync.Controls
             fy = ty * 100 / DrawRect.Height;
             if ( ShowFocusing )
             {
-                _touchPosition(this, new TouchPositionEventArgs(new Point(fx, fy)));
+                TouchPositionEvent(this, new TouchPositionEventArgs(new Point(fx, fy)));
             }
 
             base.OnClick(e);
