@@ -84,19 +84,19 @@ namespace CameraRemotePCSync
             {
                 switch (sox.ErrorCode)
                 {
-                    case (10048):
+                    case (int)SocketError.AddressAlreadyInUse:
                         sError = "Device is already connected.";
                         break;
-                    case 10049:
+                    case (int)SocketError.AddressNotAvailable:
                         sError = "Camera Remote Service is not running, please check remote device.";
                         break;
-                    case 10013://WSAAUTHERROR
+                    case (int)SocketError.AccessDenied:
                         sError = "Authentication failed, please check remote device authentication msg.";
                         break;
-                    case 10060://WSAAETIMEDOUT
+                    case (int)SocketError.TimedOut:
                         sError = "Connection Timed-out, please try again.";
                         break;
-                    case 10064://WSAWOULDBLOCK
+                    case (int)SocketError.HostDown:
                         sError = "Bluetooth socket error, please try again.";
                         break;
                     default:
