@@ -210,15 +210,15 @@ namespace CameraRemotePCSync
                 byte[] buf = new byte[4096];
                 while (mSocket.Connected){
                     msg = "";
-                    int l = 0;
+                    int bytesRead = 0;
                     if (mStream.CanRead)
                     {
-                        l = mStream.Read(buf, 0, buf.Length);
-                        if (l == 0)
+                        bytesRead = mStream.Read(buf, 0, buf.Length);
+                        if (bytesRead == 0)
                         {
                             throw new IOException("Connection closed.");
                         }
-                        msg = Encoding.UTF8.GetString(buf, 0, l);
+                        msg = Encoding.UTF8.GetString(buf, 0, bytesRead);
                         if (msg.EndsWith("\n\r"))
                         {
                             msg = msg.Remove(msg.Length - 2);
@@ -228,28 +228,28 @@ namespace CameraRemotePCSync
                             msg = msg.Remove(msg.Length - 2);
                         }
 
-                        bool fFocusInfo = false;
+                        bool bDelayed = false;
                         if (msg.StartsWith("CAMERASETTINGS") || msg.Contains("CAMERASETTINGS"))
                         {
                             try
                             {
-                                String[] arrmsgg = Regex.Split(msg, "\r\n");
-                                String strmsgg = "";
-                                foreach (String s in arrmsgg)
+                                String[] lines = Regex.Split(msg, "\r\n");
+                                String foundLine = "";
+                                foreach (String s in lines)
                                 {
                                     String s1 = s.Trim();
                                     if (s1.StartsWith(":::"))
                                         s1 = s1.Remove(0, 3);
                                     if (s1.StartsWith("CAMERASETTINGS"))
                                     {
-                                        strmsgg = s1;
+                                        foundLine = s1;
                                         break;
                                     }
                                 }
-                                if (!strmsgg.Equals(""))
+                                if (!foundLine.Equals(""))
                                 {
-                                    msgs = Regex.Split(strmsgg, ":::");
-                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, strmsgg, null, 0));
+                                    msgs = Regex.Split(foundLine, ":::");
+                                    DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, foundLine, null, 0));
                                 }
                                 else
                                 {
@@ -261,28 +261,28 @@ namespace CameraRemotePCSync
                             catch (Exception ex)
                             {
                             }
-                            fFocusInfo = true;
+                            bDelayed = true;
                         }
                         if (msg.StartsWith("FOCUSINFO") || msg.Contains("FOCUSINFO"))
                         {
                             try
                             {
-                                String[] arrmsgg = Regex.Split(msg, "\r\n");
-                                String strmsgg = "";
-                                foreach (String s in arrmsgg)
+                                String[] lines = Regex.Split(msg, "\r\n");
+                                String foundLine = "";
+                                foreach (String s in lines)
                                 {
                                     String s1 = s.Trim();
                                     if (s1.StartsWith(":::"))
                                         s1 = s1.Remove(0, 3);
                                     if (s1.StartsWith("FOCUSINFO"))
                                     {
-                                        strmsgg = s1;
+                                        foundLine = s1;
                                         break;
                                     }
                                 }
-                                if (!strmsgg.Equals(""))
+                                if (!foundLine.Equals(""))
                                 {
-                                    msgs = Regex.Split(strmsgg, ":::");
+                                    msgs = Regex.Split(foundLine, ":::");
                                     DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.FocusInfo, msgs[1], null, 0));
                                 }
                                 else
@@ -293,28 +293,28 @@ namespace CameraRemotePCSync
                             }
                             catch (Exception ex)
                             { }
-                            fFocusInfo = true;
+                            bDelayed = true;
                         }
                         if (msg.StartsWith("EVINFO") || msg.Contains("EVINFO"))
                         {
                             try
                             {
-                                String[] arrmsgg = Regex.Split(msg, "\r\n");
-                                String strmsgg = "";
-                                foreach (String s in arrmsgg)
+                                String[] lines = Regex.Split(msg, "\r\n");
+                                String foundLine = "";
+                                foreach (String s in lines)
                                 {
                                     String s1 = s.Trim();
                                     if (s1.StartsWith(":::"))
                                         s1 = s1.Remove(0, 3);
                                     if (s1.StartsWith("EVINFO"))
                                     {
-                                        strmsgg = s1;
+                                        foundLine = s1;
                                         break;
                                     }
                                 }
-                                if (!strmsgg.Equals(""))
+                                if (!foundLine.Equals(""))
                                 {
-                                    msgs = Regex.Split(strmsgg, ":::");
+                                    msgs = Regex.Split(foundLine, ":::");
                                     DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.EvInfo, msgs[1], null, 0));
                                 }
                                 else
@@ -325,27 +325,27 @@ namespace CameraRemotePCSync
                             }
                             catch (Exception ex)
                             { }
-                            fFocusInfo = true;
+                            bDelayed = true;
                         }
                         if (msg.StartsWith("BATTERYDISK") || msg.Contains("BATTERYDISK"))
                         {
-                            String[] arrmsgg = Regex.Split(msg, "\r\n");
-                            String strmsgg = "";
-                            foreach (String s in arrmsgg)
+                            String[] lines = Regex.Split(msg, "\r\n");
+                            String foundLine = "";
+                            foreach (String s in lines)
                             {
                                 String s1 = s.Trim();
                                 if (s1.StartsWith(":::"))
                                     s1 = s1.Remove(0, 3);
                                 if (s1.StartsWith("BATTERYDISK"))
                                 {
-                                    strmsgg = s1;
+                                    foundLine = s1;
                                     break;
                                 }
                             }
-                            if (!strmsgg.Equals(""))
+                            if (!foundLine.Equals(""))
                             {
-                                msgs = Regex.Split(strmsgg, ":::");
-                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, strmsgg, null, 0));
+                                msgs = Regex.Split(foundLine, ":::");
+                                DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, foundLine, null, 0));
                             }
                             else
                             {
@@ -354,37 +354,37 @@ namespace CameraRemotePCSync
                             }
                         }
 
-                        if (fFocusInfo)
+                        if (bDelayed)
                         {
                             Thread.Sleep(100);
                         }
 
                         if (msg.StartsWith("DATASTART") || msg.Contains("DATASTART"))
                         {
-                            if (!fFocusInfo)
+                            if (!bDelayed)
                             {
-                                String[] arrmsgg = Regex.Split(msg, "\r\n");
-                                String strmsgg = "", strmsgg1 = "";
-                                foreach (String s in arrmsgg)
+                                String[] lines = Regex.Split(msg, "\r\n");
+                                String foundLine = "", imageStart = "";
+                                foreach (String s in lines)
                                 {
                                     String s1 = s.Trim();
-                                    if (strmsgg.Length > 0)
+                                    if (foundLine.Length > 0)
                                     {
                                         // The image's first bytes: all that follows the header
                                         // line in this read, one char a byte (ISO-8859-1).
-                                        String raw = Encoding.GetEncoding(28591).GetString(buf, 0, l);
-                                        strmsgg1 = raw.Substring(raw.IndexOf("\r\n", raw.IndexOf("DATASTART")) + 2);
+                                        String raw = Encoding.GetEncoding(28591).GetString(buf, 0, bytesRead);
+                                        imageStart = raw.Substring(raw.IndexOf("\r\n", raw.IndexOf("DATASTART")) + 2);
                                         break;
                                     }
                                     if (s1.StartsWith(":::"))
                                         s1 = s1.Remove(0, 3);
                                     if (s1.StartsWith("DATASTART"))
                                     {
-                                        strmsgg = s1;
+                                        foundLine = s1;
                                     }
                                 }
 
-                                mPreviewData = GetPreviewData(strmsgg, strmsgg1, mStream);
+                                mPreviewData = GetPreviewData(foundLine, imageStart, mStream);
                                 mPreviewImage = AppShared.byteArrayToImage(mPreviewData);
                                 DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(ReceivedDataType.PreviewImageInfo, msg, mPreviewData, 0));
                             }
@@ -629,38 +629,38 @@ namespace CameraRemotePCSync
 
                 buf = new byte[Math.Min(dataLength, 4096)];
 
-                int tol = 0;
+                int offset = 0;
                 if (msgData.Length > 0)
                 {
-                    byte[] buf1 = Encoding.GetEncoding(28591).GetBytes(msgData);
-                    tol = buf1.Length;
-                    if (tol > buf.Length)
+                    byte[] firstBytes = Encoding.GetEncoding(28591).GetBytes(msgData);
+                    offset = firstBytes.Length;
+                    if (offset > buf.Length)
                     {
-                        Array.Resize(ref buf, Math.Min(dataLength, tol));
+                        Array.Resize(ref buf, Math.Min(dataLength, offset));
                     }
-                    for (int i = 0; i < tol; i++)
+                    for (int i = 0; i < offset; i++)
                     {
-                        buf[i] = buf1[i];
+                        buf[i] = firstBytes[i];
                     }
                 }
 
-                DateTime d1 = DateTime.Now;
-                while (tol < dataLength)
+                DateTime startOffset = DateTime.Now;
+                while (offset < dataLength)
                 {
-                    EnsureCapacity(ref buf, tol, dataLength);
-                    int l1 = stream.Read(buf, tol, buf.Length - tol);
-                    if (l1 <= 0)
+                    EnsureCapacity(ref buf, offset, dataLength);
+                    int bytesRead = stream.Read(buf, offset, buf.Length - offset);
+                    if (bytesRead <= 0)
                     {
                         throw new IOException("Connection closed.");
                     }
-                    DateTime d2 = DateTime.Now;
-                    TimeSpan sp = d2.Subtract(d1);
-                    if (sp.TotalMilliseconds > 1000)
+                    DateTime nowOffset = DateTime.Now;
+                    TimeSpan diff = nowOffset.Subtract(startOffset);
+                    if (diff.TotalMilliseconds > 1000)
                     {
                         Send("\r\n");
-                        d1 = DateTime.Now;
+                        startOffset = DateTime.Now;
                     }
-                    tol += l1;
+                    offset += bytesRead;
                 }
 
             }
@@ -689,38 +689,38 @@ namespace CameraRemotePCSync
                 }
                 buf = new byte[Math.Min(dataLength, 4096)];
 
-                int tol = 0;
+                int offset = 0;
                 if (msgs.Length > 4 && msgs[4].Length > 0)
                 {
-                    byte[] buf1 = Encoding.UTF8.GetBytes(msgs[4]);
-                    tol = buf1.Length;
-                    if (tol > buf.Length)
+                    byte[] firstBytes = Encoding.UTF8.GetBytes(msgs[4]);
+                    offset = firstBytes.Length;
+                    if (offset > buf.Length)
                     {
-                        Array.Resize(ref buf, Math.Min(dataLength, tol));
+                        Array.Resize(ref buf, Math.Min(dataLength, offset));
                     }
-                    for (int i = 0; i < tol; i++)
+                    for (int i = 0; i < offset; i++)
                     {
-                        buf[i] = buf1[i];
+                        buf[i] = firstBytes[i];
                     }
                 }
 
-                DateTime d1 = DateTime.Now;
-                while (tol < dataLength)
+                DateTime startOffset = DateTime.Now;
+                while (offset < dataLength)
                 {
-                    EnsureCapacity(ref buf, tol, dataLength);
-                    int l1 = mStream.Read(buf, tol, buf.Length - tol);
-                    if (l1 <= 0)
+                    EnsureCapacity(ref buf, offset, dataLength);
+                    int bytesRead = mStream.Read(buf, offset, buf.Length - offset);
+                    if (bytesRead <= 0)
                     {
                         throw new IOException("Connection closed.");
                     }
-                    DateTime d2 = DateTime.Now;
-                    TimeSpan sp = d2.Subtract(d1);
-                    if (sp.TotalMilliseconds > 1000)
+                    DateTime nowOffset = DateTime.Now;
+                    TimeSpan diff = nowOffset.Subtract(startOffset);
+                    if (diff.TotalMilliseconds > 1000)
                     {
                         Send("\r\n");
-                        d1 = DateTime.Now;
+                        startOffset = DateTime.Now;
                     }
-                    tol += l1;
+                    offset += bytesRead;
                 }
 
             }
@@ -774,27 +774,27 @@ namespace CameraRemotePCSync
                     if (mFileReceiveResult == 0)  {
                         DataReceivedEvent.Invoke(mWifiService, new DataReceivedEventArgs(28, msg, null, 0));
                         buf = new byte[Math.Min(dataLength, 4096)];
-                        int tol = 0;
-                        String stror = "0" + "/" + "0";
-                        DateTime d1 = DateTime.Now;
-                        while (tol < dataLength)
+                        int offset = 0;
+                        String sizeOffset = "0/0";
+                        DateTime startOffset = DateTime.Now;
+                        while (offset < dataLength)
                         {
-                            EnsureCapacity(ref buf, tol, dataLength);
-                            int bytesRead = mStream.Read(buf, tol, buf.Length - tol);
+                            EnsureCapacity(ref buf, offset, dataLength);
+                            int bytesRead = mStream.Read(buf, offset, buf.Length - offset);
                             if (bytesRead <= 0)
                             {
                                 throw new IOException("Connection closed.");
                             }
-                            tol += bytesRead;
-                            DateTime d2 = DateTime.Now;
-                            TimeSpan sp = d2.Subtract(d1);
-                            if (sp.TotalMilliseconds > 1000)
+                            offset += bytesRead;
+                            DateTime nowOffset = DateTime.Now;
+                            TimeSpan diff = nowOffset.Subtract(startOffset);
+                            if (diff.TotalMilliseconds > 1000)
                             {
                                 Send("\r\n");
-                                d1 = DateTime.Now;
+                                startOffset = DateTime.Now;
                             }
-                            stror = tol.ToString() + " / " + dataLength.ToString();
-                            MessageEvent.Invoke(mWifiService, new MessageEventArgs(stror));
+                            sizeOffset = offset.ToString() + " / " + dataLength.ToString();
+                            MessageEvent.Invoke(mWifiService, new MessageEventArgs(sizeOffset));
                         }
                         mFileReceiveResult = 1;
                     }
@@ -816,7 +816,7 @@ namespace CameraRemotePCSync
             {
                 return;
             }
-            Array.Resize(ref buf, (int)Math.Min((long)length, Math.Max(4096L, (long)buf.Length * 2)));
+            Array.Resize(ref buf, (int)Math.Min(length, Math.Max(4096L, (long)buf.Length * 2)));
         }
 
         private byte[] PrepareFileListData(String msg)
@@ -869,16 +869,16 @@ namespace CameraRemotePCSync
                     if (mFileReceiveResult == 0)
                     {
                         buf = new byte[Math.Min(dataLength, 4096)];
-                        int tol = 0;
-                        while (tol < dataLength)
+                        int offset = 0;
+                        while (offset < dataLength)
                         {
-                            EnsureCapacity(ref buf, tol, dataLength);
-                            int bytesRead = mStream.Read(buf, tol, buf.Length - tol);
+                            EnsureCapacity(ref buf, offset, dataLength);
+                            int bytesRead = mStream.Read(buf, offset, buf.Length - offset);
                             if (bytesRead <= 0)
                             {
                                 throw new IOException("Connection closed.");
                             }
-                            tol += bytesRead;
+                            offset += bytesRead;
                         }
                         mFileReceiveResult = 1;
                     }
