@@ -309,9 +309,9 @@ namespace CameraRemotePCSync
                 Boolean bDelayed = false;
                 if (line.Contains("CAMERASETTINGS") || line.StartsWith("CAMERASETTINGS"))
                 {
-                    string[] line1 = Regex.Split(line, "\r\n");
-                    string line2 = "";
-                    foreach (string l in line1)
+                    string[] lines = Regex.Split(line, "\r\n");
+                    string foundLine = "";
+                    foreach (string l in lines)
                     {
                         string l1 = l.Trim();
                         if (l1.StartsWith(":::"))
@@ -320,14 +320,14 @@ namespace CameraRemotePCSync
                         }
                         if (l1.StartsWith("CAMERASETTINGS"))
                         {
-                            line2 = l1;
+                            foundLine = l1;
                             break;
                         }
                     }
-                    if (!line2.Equals(""))
+                    if (!foundLine.Equals(""))
                     {
                         mLastDataReceiveAction = ReceivedAction.CameraSetting;
-                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, line2));
+                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.CamSettings, foundLine));
                     }
                     else
                     {
@@ -338,24 +338,24 @@ namespace CameraRemotePCSync
                 }
                 if (line.Contains("ZOOMRESULT"))
                 {
-                    string[] line1 = Regex.Split(line, "\r\n");
-                    string line2 = "";
-                    foreach (string l in line1)
+                    string[] lines = Regex.Split(line, "\r\n");
+                    string foundLine = "";
+                    foreach (string l in lines)
                     {
                         if (l.Trim().StartsWith("ZOOMRESULT"))
                         {
-                            line2 = l.Trim();
+                            foundLine = l.Trim();
                             break;
                         }
                     }
-                    if (!line2.Equals(""))
+                    if (!foundLine.Equals(""))
                     {
                         mLastDataReceiveAction = ReceivedAction.ZoomResult;
-                        msgs = Regex.Split(line2, ":::");
+                        msgs = Regex.Split(foundLine, ":::");
                         try
                         {
                             int result = int.Parse(msgs[1]);
-                            DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.ZoomResultAE, line2, null, result));
+                            DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.ZoomResultAE, foundLine, null, result));
                         }
                         catch (Exception) { }
                     }
@@ -373,9 +373,9 @@ namespace CameraRemotePCSync
                 }
                 if (line.Contains("FOCUSINFO"))
                 {
-                    string[] line1 = Regex.Split(line, "\r\n");
-                    string line2 = "";
-                    foreach (string l in line1)
+                    string[] lines = Regex.Split(line, "\r\n");
+                    string foundLine = "";
+                    foreach (string l in lines)
                     {
                         string l1 = l.Trim();
                         if (l1.StartsWith(":::"))
@@ -384,14 +384,14 @@ namespace CameraRemotePCSync
                         }
                         if (l1.StartsWith("FOCUSINFO"))
                         {
-                            line2 = l1;
+                            foundLine = l1;
                             break;
                         }
                     }
                     mLastDataReceiveAction = ReceivedAction.FocusInfo;
-                    if (!line2.Equals(""))
+                    if (!foundLine.Equals(""))
                     {
-                        msgs = Regex.Split(line2, ":::");
+                        msgs = Regex.Split(foundLine, ":::");
                         DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.FocusInfo, msgs[1]));
                     }
                     else
@@ -403,9 +403,9 @@ namespace CameraRemotePCSync
                 }
                 if (line.Contains("EVINFO"))
                 {
-                    string[] line1 = Regex.Split(line, "\r\n");
-                    string line2 = "";
-                    foreach (string l in line1)
+                    string[] lines = Regex.Split(line, "\r\n");
+                    string foundLine = "";
+                    foreach (string l in lines)
                     {
                         string l1 = l.Trim();
                         if (l1.StartsWith(":::"))
@@ -414,14 +414,14 @@ namespace CameraRemotePCSync
                         }
                         if (l1.StartsWith("EVINFO"))
                         {
-                            line2 = l1;
+                            foundLine = l1;
                             break;
                         }
                     }
                     mLastDataReceiveAction = ReceivedAction.EvInfo;
-                    if (!line2.Equals(""))
+                    if (!foundLine.Equals(""))
                     {
-                        msgs = Regex.Split(line2, ":::");
+                        msgs = Regex.Split(foundLine, ":::");
                         DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.EvInfo, msgs[1]));
                     }
                     else
@@ -433,9 +433,9 @@ namespace CameraRemotePCSync
                 }
                 if (line.Contains("BATTERYDISK"))
                 {
-                    string[] line1 = Regex.Split(line, "\r\n");
-                    string line2 = "";
-                    foreach (string l in line1)
+                    string[] lines = Regex.Split(line, "\r\n");
+                    string foundLine = "";
+                    foreach (string l in lines)
                     {
                         string l1 = l.Trim();
                         if (l1.StartsWith(":::"))
@@ -444,15 +444,15 @@ namespace CameraRemotePCSync
                         }
                         if (l1.StartsWith("BATTERYDISK"))
                         {
-                            line2 = l1;
+                            foundLine = l1;
                             break;
                         }
                     }
                     mLastDataReceiveAction = ReceivedAction.BatteryDisk;
-                    if (!line2.Equals(""))
+                    if (!foundLine.Equals(""))
                     {
-                        msgs = Regex.Split(line2, ":::");
-                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, line2));
+                        msgs = Regex.Split(foundLine, ":::");
+                        DataReceivedEvent(mBluetoothService, new DataReceivedEventArgs(ReceivedDataType.BatteryDisk, foundLine));
                     }
                     else
                     {
