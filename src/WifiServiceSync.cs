@@ -981,10 +981,6 @@ namespace CameraRemotePCSync
                         buffer[i] = firstBytes[i];
                     }
                 }
-                else if (msgs.Length > 4)
-                {
-                    var msgsLength = msgs[4].Length;
-                }
                 DateTime startOffset = DateTime.Now;
                 while (offset < dataLength)
                 {
